@@ -6,10 +6,30 @@
 <%@ Register Assembly="MivoTia.VelleLio.OFC431" Namespace="MivoTia.VelleLio.OFC431" TagPrefix="ofc" %>
 <script runat="server">
     // Example host of the web parts: this page does the part of SharePoint's page that Mono's System.Web lacks
-    // (WebPartManager, WebPartZone): a zone with each part's title bar and verbs menu.
+    // (WebPartManager, WebPartZone, EditorZone): a zone with each part's title bar and verbs menu, the connection
+    // of the list provider to the list consumer, the provider's tool pane, and its kept settings.
+    private ListProviderEditorPart m_editor;
 
     protected override void OnInit(EventArgs e) {
         base.OnInit(e);
+        // [Personalizable] properties kept in application state (shared scope), given back before child controls.
+        foreach (WebPart part in Parts())
+            foreach (PropertyInfo property in Personalizable(part))
+                if (Application[part.ID + "." + property.Name] != null)
+                    property.SetValue(part, Application[part.ID + "." + property.Name], null);
+
+        // Under Mono, WebPart.CreateEditorParts is missing: the tool pane makes the editor part with the ID that
+        // ListProviderWebPart.CreateEditorParts gives it, and sets what EditorZone sets.
+        m_editor = new ListProviderEditorPart();
+        m_editor.ID = provider.ID + "_EditorPart";
+        typeof(EditorPart).GetField("zone", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(m_editor, toolPane);
+        typeof(EditorPart).GetField("webPartToEdit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(m_editor, provider);
+        toolPane.Controls.AddAt(0, m_editor);
+        if (!IsPostBack) m_editor.SyncChanges();
+
+        // The static connection "List Picker" -> "List Consumer".
+        consumer.SetListDetails(provider.GetSelectedListID());
+
         if (Request.QueryString["AsyncTimeout"] != null)
             AsyncTimeout = TimeSpan.FromSeconds(double.Parse(Request.QueryString["AsyncTimeout"]));
         zone.SetRenderMethodDelegate(RenderZone);
@@ -20,6 +40,20 @@
     private IEnumerable<WebPart> Parts() {
         foreach (Control control in zone.Controls)
             if (control is WebPart) yield return (WebPart)control;
+    }
+
+    private static IEnumerable<PropertyInfo> Personalizable(WebPart part) {
+        foreach (PropertyInfo property in part.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            if (property.IsDefined(typeof(PersonalizableAttribute), true)) yield return property;
+    }
+
+    // The tool pane's OK: applies the changes, keeps them, and shows the page again with them.
+    protected void ApplyToolPane(object sender, EventArgs e) {
+        m_editor.ApplyChanges();
+        foreach (WebPart part in Parts())
+            foreach (PropertyInfo property in Personalizable(part))
+                Application[part.ID + "." + property.Name] = property.GetValue(part, null);
+        Response.Redirect(Request.RawUrl);
     }
 
     // A verb's postback: "part ID:verb ID", raised in the postback event phase as WebPartZone does.
@@ -55,6 +89,11 @@
 <form runat="server">
 <asp:Panel id="zone" runat="server">
     <ofc:CustomVerbsAsyncWebPart id="verbs" runat="server" Title="Custom Verbs and Async Processing" />
+    <ofc:ListProviderWebPart id="provider" runat="server" Title="List Picker" />
+    <ofc:ListConsumerWebPart id="consumer" runat="server" Title="List Consumer" />
+</asp:Panel>
+<asp:Panel id="toolPane" runat="server">
+    <asp:Button id="ok" runat="server" Text="OK" OnClick="ApplyToolPane" />
 </asp:Panel>
 </form>
 </body>

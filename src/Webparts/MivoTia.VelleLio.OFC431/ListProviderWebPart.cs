@@ -15,6 +15,7 @@ namespace MivoTia.VelleLio.OFC431 {
         protected RadioButtonList m_webLists;
 
         private bool m_includeSubWebs = false;
+        [Personalizable(PersonalizationScope.Shared)]
         public bool IncludeSubWebs {
             get { return m_includeSubWebs; }
             set { 
@@ -24,6 +25,7 @@ namespace MivoTia.VelleLio.OFC431 {
         }
 
         private string m_webPath = string.Empty;
+        [Personalizable(PersonalizationScope.Shared)]
         public string WebPath {
             get {
                 if (string.IsNullOrEmpty(m_webPath)) return SPContext.Current.Web.ServerRelativeUrl;
