@@ -8,6 +8,7 @@ using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Xml.Linq;
@@ -28,7 +29,7 @@ namespace Microsoft.SharePoint {
         }
 
         public SPSite Site { get { return m_site; } }
-        public SPWeb Web { get { return m_site.RootWeb; } }
+        public SPWeb Web { get { return m_site.WebOf(HttpContext.Current.Request.Path); } }
     }
 
     public class SPSite {
@@ -39,6 +40,11 @@ namespace Microsoft.SharePoint {
         }
 
         public SPWeb RootWeb { get { return new SPWeb(m_rootWeb); } }
+
+        // The deepest web whose URL the request's path lies under, as SharePoint finds the web of a page.
+        internal SPWeb WebOf(string path) {
+            return new SPWeb(m_rootWeb.DescendantsAndSelf("web").Last(w => path.StartsWith(((string)w.Attribute("url")).TrimEnd('/') + "/")));
+        }
 
         public SPWeb OpenWeb(string serverRelativeUrl) {
             if (string.IsNullOrEmpty(serverRelativeUrl)) return RootWeb;
