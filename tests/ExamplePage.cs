@@ -13,9 +13,9 @@ namespace MivoTia.VelleLio.OFC431.Tests {
     internal static class ExamplePage {
         public const string Url = "http://localhost/default.aspx";
 
-        public static string Get() {
+        public static string Get(string url = Url) {
             using (WebClient client = new WebClient()) {
-                return client.DownloadString(Url);
+                return client.DownloadString(url);
             }
         }
 

@@ -26,6 +26,15 @@ namespace MivoTia.VelleLio.OFC431.Tests {
 
             Assert.Matches(ItemsGrid + @"\s*</tr><tr>\s*<td>1</td><td>Build the list picker</td>\s*</tr><tr>\s*<td>2</td><td>Connect the list consumer</td>\s*</tr><tr>\s*<td>3</td><td>Write the tool pane</td>\s*</tr>\s*</table>",
                            ChooseList(page, "/ : Tasks"));
+            Assert.Contains("<td>7</td><td>Ana Ruiz</td>", ChooseList(ApplyToolPane("/", true), "/projects/archive : Old Contacts"));
+        }
+
+        [Fact]
+        public void ProviderWithNoTargetSiteOffersTheListsOfThePagesSite() {
+            const string ProjectsPage = "http://localhost/projects/default.aspx";
+            string page = ExamplePage.Get(ProjectsPage);
+            Assert.Equal(new[] { "/projects : Project Documents" }, Lists(page));
+            Assert.Contains("<td>2</td><td>Demo script</td>", ChooseList(page, "/projects : Project Documents", ProjectsPage));
         }
 
         [Fact]
@@ -53,9 +62,9 @@ namespace MivoTia.VelleLio.OFC431.Tests {
         }
 
         // Clicks the list's radio button, which posts back.
-        private static string ChooseList(string page, string list) {
+        private static string ChooseList(string page, string list, string url = ExamplePage.Url) {
             Match radio = Regex.Matches(page, Radio).Cast<Match>().Single(m => m.Groups[5].Value == list);
-            return ExamplePage.PostBack(page, new NameValueCollection { { radio.Groups[2].Value, radio.Groups[3].Value }, { "__EVENTTARGET", radio.Groups[1].Value } });
+            return ExamplePage.PostBack(page, new NameValueCollection { { radio.Groups[2].Value, radio.Groups[3].Value }, { "__EVENTTARGET", radio.Groups[1].Value } }, url);
         }
     }
 }

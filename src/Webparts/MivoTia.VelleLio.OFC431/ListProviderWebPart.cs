@@ -13,6 +13,7 @@ namespace MivoTia.VelleLio.OFC431 {
     public class ListProviderWebPart : WebPart, ISelectedList
 	{
         protected RadioButtonList m_webLists;
+        private Dictionary<string, string> m_listWebPaths = new Dictionary<string, string>();
 
         private bool m_includeSubWebs = false;
         [Personalizable(PersonalizationScope.Shared)]
@@ -44,13 +45,18 @@ namespace MivoTia.VelleLio.OFC431 {
             }
         }
 
+        // the web that holds the selected list: WebPath or, with IncludeSubWebs, one of its child sites
+        string ISelectedList.WebPath {
+            get { return m_listWebPaths[ListID]; }
+        }
+
         protected override void CreateChildControls() {
             base.CreateChildControls();
 
             m_webLists = new RadioButtonList();
             m_webLists.AutoPostBack = true;
 
-            using (SPWeb web = SPContext.Current.Site.OpenWeb(m_webPath)) {
+            using (SPWeb web = SPContext.Current.Site.OpenWeb(this.WebPath)) {
                 AddWebsListsToRadioButtonList(web);
             }
             this.Controls.Clear();
@@ -64,6 +70,7 @@ namespace MivoTia.VelleLio.OFC431 {
                     string itemDisplay = string.Format("{0} : {1}", web.ServerRelativeUrl, list.Title);
                     ListItem item = new ListItem(itemDisplay, list.ID.ToString());
                     m_webLists.Items.Add(item);
+                    m_listWebPaths[item.Value] = web.ServerRelativeUrl;
                 }
             }
 
