@@ -58,9 +58,7 @@ namespace MivoTia.VelleLio.OFC431
                         executeSynchronousOperations,
                         executeAsynchronousOperations
                     };
-                WebPartVerbCollection verbCollection =
-                    new WebPartVerbCollection(base.Verbs, customVerbs);
-                return verbCollection;
+                return new WebPartVerbCollection(base.Verbs, customVerbs);
             }
         }
 
@@ -149,8 +147,7 @@ namespace MivoTia.VelleLio.OFC431
         public IAsyncResult OnBegin(object sender, EventArgs e, AsyncCallback callback, object data)
         {
             m_job = new LongRunningJobDelegate(Execute);
-            IAsyncResult result = m_job.BeginInvoke(callback, data);
-            return result;
+            return m_job.BeginInvoke(callback, data);
         }
 
         public void OnEnd(IAsyncResult result)
